@@ -80,8 +80,9 @@ public class CharacterController : MonoBehaviour
                 // A centred stick keeps the last aim instead of snapping to zero.
                 if (horz != 0 || vert != 0)
                 {
-                   // Atan2(x, y) measures from the up axis, matching sprites that face up.
-                   float angular = Mathf.Atan2(horz, vert) * Mathf.Rad2Deg;
+                   // Atan2(-x, y) measures counter-clockwise from the up axis, as Euler's z turns,
+                   // matching sprites that face up.
+                   float angular = Mathf.Atan2(-horz, vert) * Mathf.Rad2Deg;
                    // Eases towards the target at about ten times the frame time instead of
                    // snapping.
                    _arm.transform.rotation = Quaternion.Slerp(_arm.transform.rotation, Quaternion.Euler(0, 0, angular), Time.deltaTime * 10);

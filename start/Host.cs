@@ -94,7 +94,7 @@ public static class Host
             Vector3 position = transform.position, up = transform.up;
             Text text = transform.GetComponent<Text>();
             output.WriteLine($"{indent}{transform.gameObject.name} ({position.x:0.00}, {position.y:0.00}) "
-                             + $"{(Mathf.Atan2(-up.x, up.y) * Mathf.Rad2Deg + 360) % 360:0}{(text == null ? "" : " \"" + text.text + "\"")}");
+                             + $"{(Math.Round(Mathf.Atan2(-up.x, up.y) * Mathf.Rad2Deg) + 360) % 360}{(text == null ? "" : " \"" + text.text + "\"")}");
             transform._children.ForEach(child => Print(child, indent + "  ", output));
         }
     }
