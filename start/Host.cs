@@ -1,6 +1,5 @@
-// The start: does the Unity host's part. It builds in code what the scenes, prefabs and assets
-// would hold, registers the scenes, loads scene 0, and runs frames on lines read from standard
-// input until their end or until the game quits.
+// The start, doing the Unity host's part: builds the scenes, prefabs and assets in code, then runs
+// frames on lines read from standard input until their end or until the game quits.
 using System;
 using System.Linq;
 using System.Globalization;
@@ -42,30 +41,27 @@ public static class Host
         SceneManager.LoadPendingScene();
     }
 
-    /// <summary>
-    /// One line of input: "axis NAME VALUE", "press KEY", "mouse X Y", "click Play|Credits|Back|Quit"
-    /// or "run SECONDS", which prints the time, the scene and the live active objects afterwards.
-    /// </summary>
+    // One line of input; each "run" prints the time, the scene and the live active objects.
     public static void Execute(string line, TextWriter output)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words.FirstOrDefault())
         {
             case "axis":
-                Input.SetAxis(words[1], Number(words[2]));
+                Input.SetAxis(words[1], float.Parse(words[2]));
                 break;
             case "press":
                 Input.PressKey(Enum.Parse<KeyCode>(words[1]));
                 break;
             case "mouse":
-                Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
+                Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
                 break;
             case "click":
                 string button = words[1] switch { "Play" => "LoadGame", "Credits" => "CreditsActivate", "Back" => "MenuActivate", _ => words[1] };
                 typeof(MainMenu).GetMethod(button).Invoke(Engine.Live.Select(g => g.GetComponent<MainMenu>()).First(m => m != null), null);
                 break;
             case "run":
-                for (int i = (int) Math.Round(Number(words[1]) / Time.deltaTime); i > 0 && !Application.quitCalled; i--)
+                for (int i = (int) Math.Round(float.Parse(words[1]) / Time.deltaTime); i > 0 && !Application.quitCalled; i--)
                 {
                     Engine.Frame();
                 }
@@ -85,8 +81,6 @@ public static class Host
         return Set(new ControllerMapping { input = input }, "_horizontalAxis", "Horizontal", "_verticalAxis", "Vertical");
     }
 
-    private static float Number(string word) => float.Parse(word);
-
     private static void Print(Transform transform, string indent, TextWriter output)
     {
         if (transform.gameObject.activeSelf)
@@ -99,9 +93,7 @@ public static class Host
         }
     }
 
-    /// <summary>
-    /// Sets serialized fields by name, as the engine's loader does: name, value, name, value...
-    /// </summary>
+    // Sets serialized fields by name, as the engine's loader does: name, value, name, value...
     private static T Set<T>(T target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2)
@@ -137,9 +129,7 @@ public static class Host
         return bullet;
     }
 
-    /// <summary>
-    /// The shoot origin lies beyond the shooter's own collider, whichever way the gun points.
-    /// </summary>
+    // The shoot origin lies beyond the shooter's own collider, whichever way the gun points.
     private static GameObject Gun(string name, GameObject bullet)
     {
         GameObject gun = Make(name, 0, 0, null);

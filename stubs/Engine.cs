@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine, not the engine: the host's plain frame loop over a list of live
-// objects (Start, a physics step, Update, coroutines, destruction, scene loads) and Instantiate's
-// copy. No renderer.
+// Stand-in for the Unity engine, not the engine: a plain frame loop over the live objects, and
+// Instantiate's copy. No renderer.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,27 +38,15 @@ public static class Engine
             Send(behaviour, "Update");
         }
 
-        foreach (Routine routine in _routines.ToArray().Where(r => !r.Owner.gameObject._live || (_frame >= r.Wake && !Step(r))))
+        foreach (Routine routine in _routines.ToArray().Where(r => !Live.Contains(r.Owner.gameObject) || (_frame >= r.Wake && !Step(r))))
         {
             _routines.Remove(routine);
         }
 
-        Live.FindAll(Doomed).ForEach(Remove);
+        Live.RemoveAll(Doomed);
         Input.EndFrame();
         _frame++;
         SceneManagement.SceneManager.LoadPendingScene();
-    }
-
-    internal static void Add(GameObject go)
-    {
-        go._live = true;
-        Live.Add(go);
-    }
-
-    internal static void Remove(GameObject go)
-    {
-        go._live = false;
-        Live.Remove(go);
     }
 
     internal static void SendAll(GameObject go, string message, object argument)
@@ -79,10 +66,8 @@ public static class Engine
         }
     }
 
-    /// <summary>
-    /// Copies the hierarchy with its components, then points every field of the copies that
-    /// referred into the original hierarchy at the copy's counterpart.
-    /// </summary>
+    // Copies the hierarchy with its components, then points every field of the copies that referred
+    // into the original hierarchy at the copy's counterpart.
     internal static GameObject Clone(GameObject original)
     {
         Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
@@ -117,20 +102,18 @@ public static class Engine
         GameObject copy = (GameObject) original.Copy();
         copies[original] = copy;
         copy._components = original._components.ConvertAll(component => (Component) (copies[component] = component.Copy()));
-        Add(copy);
+        Live.Add(copy);
         original.transform._children.ForEach(child => Copy(child.gameObject, copies));
     }
 
     private static IEnumerable<MonoBehaviour> Behaviours()
     {
-        return Live.ToArray().Where(g => g._live && !g._destroyed && g.activeInHierarchy)
+        return Live.ToArray().Where(g => !g._destroyed && g.activeInHierarchy)
             .SelectMany(g => g._components.OfType<MonoBehaviour>().ToArray()).Where(b => b.enabled);
     }
 
-    /// <summary>
-    /// Message methods are private, so they are found by reflection, as the engine does; an
-    /// exception in one is logged and the frame goes on.
-    /// </summary>
+    // Message methods are private, so they are found by reflection, as the engine does; an
+    // exception in one is logged and the frame goes on.
     private static void Send(MonoBehaviour behaviour, string message, params object[] arguments)
     {
         try
@@ -143,10 +126,8 @@ public static class Engine
         }
     }
 
-    /// <summary>
-    /// Runs a coroutine to its next yield; WaitForSeconds wakes it that many seconds later, any
-    /// other value on the next frame.
-    /// </summary>
+    // Runs a coroutine to its next yield; WaitForSeconds wakes it that many seconds later, any
+    // other value on the next frame.
     private static bool Step(Routine routine)
     {
         if (!routine.Body.MoveNext())

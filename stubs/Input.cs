@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, not the engine: input that the host sets (axes, key presses seen for one frame, the mouse position), and
-// Application.Quit as a flag that the host reads.
+// Stand-in for the Unity engine, not the engine: input that the host sets, a key press seen for
+// one frame, and Application.Quit as a flag the host reads.
 using System.Collections.Generic;
 
 namespace UnityEngine;

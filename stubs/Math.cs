@@ -47,9 +47,7 @@ public struct Quaternion
 
     public static Quaternion identity => new Quaternion(Numerics.Quaternion.Identity);
 
-    /// <summary>
-    /// Turns about z, then x, then y, in degrees; z turns counter-clockwise.
-    /// </summary>
+    // Turns about z, then x, then y, in degrees; z turns counter-clockwise.
     public static Quaternion Euler(float x, float y, float z)
     {
         return new Quaternion(Numerics.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));

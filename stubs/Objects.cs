@@ -30,13 +30,13 @@ public class Object
 public sealed class GameObject : Object
 {
     internal List<Component> _components = new List<Component>();
-    internal bool _destroyed, _keepOnLoad, _live;
+    internal bool _destroyed, _keepOnLoad;
 
     public GameObject(string name)
     {
         this.name = name;
         transform = AddComponent<Transform>();
-        Engine.Add(this);
+        Engine.Live.Add(this);
     }
 
     public string tag { get; set; } = "Untagged";
@@ -136,9 +136,7 @@ public class Transform : Component
     public void Rotate(float xAngle, float yAngle, float zAngle) => localRotation *= Quaternion.Euler(xAngle, yAngle, zAngle);
 }
 
-/// <summary>
-/// No screen: a screen point is the camera's position plus (x, y), one pixel to a world unit.
-/// </summary>
+// No screen: a screen point is the camera's position plus (x, y), one pixel to a world unit.
 public class Camera : Behaviour
 {
     public static Camera main => Engine.Live.Find(g => g.CompareTag("MainCamera") && g.activeInHierarchy)?.GetComponent<Camera>();

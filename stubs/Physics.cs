@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, not the engine: 2D bodies and boxes on a plain step, no physics
-// engine. Boxes that begin to touch get the enter messages; the only response is that a dynamic
-// body stops at a fixed one.
+// engine; the only response to a contact is that a dynamic body stops at a fixed box.
 using System.Collections.Generic;
 
 namespace UnityEngine;
@@ -62,12 +61,7 @@ public class BoxCollider2D : Collider2D
 
 public class Collision2D
 {
-    public Collision2D(GameObject gameObject)
-    {
-        this.gameObject = gameObject;
-    }
-
-    public GameObject gameObject { get; }
+    public GameObject gameObject { get; init; }
 }
 
 internal static class Physics2D
@@ -93,29 +87,11 @@ internal static class Physics2D
             for (int j = i + 1; j < boxes.Count; j++)
             {
                 BoxCollider2D a = boxes[i], b = boxes[j];
-                Rigidbody2D bodyA = a.GetComponent<Rigidbody2D>(), bodyB = b.GetComponent<Rigidbody2D>();
-                if ((bodyA == null && bodyB == null) || !Overlap(a, b))
+                if ((a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null) && Overlap(a, b)
+                    && touching.Add((a, b)) && !_touching.Contains((a, b)))
                 {
-                    continue;
-                }
-
-                touching.Add((a, b));
-                if (_touching.Contains((a, b)))
-                {
-                    continue;
-                }
-
-                Stop(bodyA, b, bodyB);
-                Stop(bodyB, a, bodyA);
-                if (a.isTrigger || b.isTrigger)
-                {
-                    Engine.SendAll(a.gameObject, "OnTriggerEnter2D", b);
-                    Engine.SendAll(b.gameObject, "OnTriggerEnter2D", a);
-                }
-                else
-                {
-                    Engine.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D(b.gameObject));
-                    Engine.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D(a.gameObject));
+                    Enter(a, b);
+                    Enter(b, a);
                 }
             }
         }
@@ -131,11 +107,16 @@ internal static class Physics2D
                && System.Math.Abs(distance.y) * 2 <= a.size.y * scaleA.y + b.size.y * scaleB.y;
     }
 
-    private static void Stop(Rigidbody2D body, Collider2D other, Rigidbody2D otherBody)
+    // A dynamic body that begins to touch a fixed box stops; then the enter message goes out.
+    private static void Enter(Collider2D self, Collider2D other)
     {
-        if (body?.bodyType == RigidbodyType2D.Dynamic && !other.isTrigger && otherBody?.bodyType != RigidbodyType2D.Dynamic)
+        Rigidbody2D body = self.GetComponent<Rigidbody2D>();
+        if (body?.bodyType == RigidbodyType2D.Dynamic && !other.isTrigger && other.GetComponent<Rigidbody2D>()?.bodyType != RigidbodyType2D.Dynamic)
         {
             body.velocity = default;
         }
+
+        bool trigger = self.isTrigger || other.isTrigger;
+        Engine.SendAll(self.gameObject, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? other : new Collision2D { gameObject = other.gameObject });
     }
 }

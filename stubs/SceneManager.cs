@@ -14,9 +14,7 @@ public static class SceneManager
     public static void LoadScene(int sceneBuildIndex) => _pending = sceneBuildIndex;
     public static void LoadScene(string sceneName) => _pending = _scenes.FindIndex(scene => scene.name == sceneName);
 
-    /// <summary>
-    /// Every live object that DontDestroyOnLoad did not mark leaves, then the scene is built.
-    /// </summary>
+    // Every live object that DontDestroyOnLoad did not mark leaves, then the scene is built.
     public static void LoadPendingScene()
     {
         if (_pending < 0)
@@ -24,13 +22,7 @@ public static class SceneManager
             return;
         }
 
-        foreach (GameObject go in Engine.Live.ToArray())
-        {
-            if (!Root(go)._keepOnLoad)
-            {
-                Engine.Remove(go);
-            }
-        }
+        Engine.Live.RemoveAll(go => !Root(go)._keepOnLoad);
 
         (activeSceneName, System.Action build) = _scenes[_pending];
         _pending = -1;
