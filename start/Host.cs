@@ -33,7 +33,7 @@ public static class Host
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.Reset();
         ControllerMapping one = Mapping(InputTypes.Mouse), two = Mapping(InputTypes.PS4);
-        GameObject[] guns = { Gun("Pistol", Bullet("Bullet", 1, 1, 300)), Gun("Blaster", Bullet("Big Bullet", 2, 0.5f, 600)) };
+        GameObject[] guns = { Gun("Pistol", Bullet("Bullet", 1.5f, 1.5f, 300)), Gun("Blaster", Bullet("Big Bullet", 2, 0.5f, 600)) };
         GameObject player = Player();
         SceneManager.AddScene("Menu", Menu);
         SceneManager.AddScene("Deckshell", () => Level(player, one, two, guns));

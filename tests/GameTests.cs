@@ -137,19 +137,26 @@ public class GameTests
     }
 
     [Fact]
-    public void PickingUp_RefusesACoolingLimbThenPutsEachOnAnEmptyConnectorOfItsType()
+    public void PickingUp_RefusesALimbForHalfASecondThenPutsItOnTheEmptyConnectorOfItsType()
     {
-        Do("click Play", "run 0.1", "mouse 4 0", "press Mouse0", "run 1.5", "press Mouse0", "run 1.5");
+        Do("click Play", "run 0.1", "mouse 4 0", "press Mouse0", "run 1.5", "press Mouse0");
         GameObject target = Players[1];
         LimbController limbs = target.GetComponent<LimbController>();
-        Assert.Equal(3, limbs.limbCount);
-        Do("axis PS4_Vertical -1", "run 0.5");
-        Assert.Equal(1, limbs.limbCount);
-        foreach (int child in new[] { 3, 4 })
+        Transform rightLeg = target.transform.GetChild(4), limb = rightLeg.GetChild(0);
+        while (limb.parent != null)
         {
-            LimbConnector connector = target.transform.GetChild(child).GetComponent<LimbConnector>();
-            Assert.Equal(connector.GetLimbType(), connector.transform.GetChild(0).GetComponent<Limb>().GetLimbType());
+            Do("run 0.02");
         }
+
+        Do("run 0.4");
+        limb.position = target.transform.position;
+        Do("run 0.02");
+        Assert.Equal(3, limbs.limbCount);
+        limb.position = Vector3.zero;
+        Do("run 0.2");
+        limb.position = target.transform.position;
+        Do("run 0.02");
+        Assert.Equal((2, rightLeg), (limbs.limbCount, limb.parent));
     }
 
     [Theory]
