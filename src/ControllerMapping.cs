@@ -11,6 +11,8 @@ public class ControllerMapping : ScriptableObject
     public InputTypes input;
     [SerializeField] private string _horizontalAxis;
     [SerializeField] private string _verticalAxis;
+    [SerializeField] private string _lookHorizontalAxis = "PS4_S2HorizontalP2";
+    [SerializeField] private string _lookVerticalAxis = "PS4_S2VerticalP2";
 
     /// <summary>
     /// Throws IndexOutOfRange if the asset's array is shorter than the Control value.
@@ -37,17 +39,16 @@ public class ControllerMapping : ScriptableObject
     }
 
     /// <summary>
-    /// Both look axes return fixed names whatever the input type, so every gamepad player reads the
-    /// same stick.
+    /// The look axes are the asset's own, so each gamepad player reads its own stick.
     /// </summary>
     public string getLookHorizontal()
     {
-        return "PS4_S2HorizontalP2";
+        return _lookHorizontalAxis;
     }
     
     public string getLookVertical()
     {
-        return "PS4_S2VerticalP2";
+        return _lookVerticalAxis;
     }
 
     public string getHorizontal()

@@ -176,4 +176,12 @@ public class GameTests
         Assert.Equal(KeyCode.Mouse0, mapping.GetKeyFor(Control.Backwards));
         Assert.Throws<IndexOutOfRangeException>(() => mapping.GetKeyFor(Control.Shoot));
     }
+
+    [Fact]
+    public void Mapping_LookAxesAreTheAssetsOwnSoEachPadAimsWithItsStick()
+    {
+        ControllerMapping mapping = Host.Mapping(InputTypes.PS4);
+        typeof(ControllerMapping).GetField("_lookHorizontalAxis", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(mapping, "PS4_S2HorizontalP1");
+        Assert.Equal("PS4_S2HorizontalP1", mapping.getLookHorizontal());
+    }
 }
