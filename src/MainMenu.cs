@@ -8,16 +8,16 @@ public class MainMenu : MonoBehaviour
     /// <summary>
     /// Slide speed for the title graphic, shrinking each frame so it eases to a stop.
     /// </summary>
-    float i = .01f;
+    float _slideSpeed = .01f;
     public GameObject Yeehaw;
     public GameObject BackArrow;
     
     void Update()
     {
         
-        Yeehaw.transform.Translate(Vector2.left*i);
+        Yeehaw.transform.Translate(Vector2.left*_slideSpeed);
         // Dividing by 1.01 each frame, e.g. 0.01 falls to about 0.0037 after 100 frames.
-        i /= 1.01f;
+        _slideSpeed /= 1.01f;
         if (Input.GetKeyUp(KeyCode.Escape) == true)
         {
             Application.Quit();
