@@ -35,9 +35,7 @@ public class LevelController : MonoBehaviour
 
     private GameObject SpawnPlayer()
     {
-        GameObject player = Instantiate<GameObject>(_playerPrefab);
-        
-        return player;
+        return Instantiate<GameObject>(_playerPrefab);
     }
 
 
