@@ -17,7 +17,7 @@ public class Limb : MonoBehaviour
         tag = "Limb";
         // _limbType must be a valid Limbs index set in the inspector.
         _type = (Limbs) _limbType;
-        // The starting pose is stored but never read in the code shown.
+        // The starting pose is stored but never read.
         _origionalLocalPos = transform.localPosition;
         _origionalLocalRot = transform.localRotation;
         TryGetComponent<Rigidbody2D>(out _rig);
